@@ -62,6 +62,7 @@ public class AICharacter : MonoBehaviour
 
 	#region Patrol State
 	Transform[] patrolPoints;
+	int patrolIndex;
 	#endregion
     
 	#region Getoutcar State
@@ -151,6 +152,11 @@ public class AICharacter : MonoBehaviour
 				case AICharacterState.Patrol:
 					if (patrolPoints.Length > 0)
 					{
+						if ((tform.position - patrolPoints[patrolIndex].position).magnitude < 1f)
+						{
+							patrolIndex = (patrolIndex + 1) % patrolPoints.Length;
+						}
+						MoveToPoint(patrolPoints[patrolIndex].position, walkSpeed);
 					}
 					break;
 				
@@ -513,6 +519,7 @@ public class AICharacter : MonoBehaviour
 		_followPoint = Vector3.zero;
 
 		patrolPoints = points;
+		patrolIndex = 0;
 		ChangeState(AICharacterState.Patrol);
 	}
 

@@ -65,7 +65,7 @@ public class WaypointPlacer : MonoBehaviour {
         foreach (var item in _meshTriangles) {
             if (item.MinSide.sideLength > (_roadWidth - 1f)) {
                 if (item.MaxSide.sideLength > _roadLength + 1f) {
-                    if (!Physics.Raycast(item.MinSide.firstPoint + ((item.MinSide.secondPoint - item.MinSide.firstPoint) * 0.8f / 3f) + Vector3.up * 50f, Vector3.down, 100f, 16)) {
+                    if (!Physics.Raycast(item.MinSide.firstPoint + ((item.MinSide.secondPoint - item.MinSide.firstPoint) * 0.8f / 3f) + Vector3.up * 50f, Vector3.down, 100f, 1 << 16)) {
                         var waypointObject = Instantiate(_trafficWayPointPrefab, item.MinSide.firstPoint +
                                 ((item.MinSide.secondPoint - item.MinSide.firstPoint) * 0.8f / 3f) + 0.5f * Vector3.up * _trafficWayPointPrefab.transform.lossyScale.x, Quaternion.identity);
                         waypointObject.transform.SetParent(_waypointsContainer.transform);
@@ -73,7 +73,7 @@ public class WaypointPlacer : MonoBehaviour {
 
                         _waypointList.Add(waypointObject);
                     }
-                    if (!Physics.Raycast(item.MinSide.firstPoint + ((item.MinSide.secondPoint - item.MinSide.firstPoint) * 2.2f / 3f) + Vector3.up * 50f, Vector3.down, 100f, 16)) {
+                    if (!Physics.Raycast(item.MinSide.firstPoint + ((item.MinSide.secondPoint - item.MinSide.firstPoint) * 2.2f / 3f) + Vector3.up * 50f, Vector3.down, 100f, 1 << 16)) {
                         var waypointObject = Instantiate(_trafficWayPointPrefab, item.MinSide.firstPoint + 
                                 ((item.MinSide.secondPoint - item.MinSide.firstPoint) * 2.2f / 3f) + 0.5f * Vector3.up * _trafficWayPointPrefab.transform.lossyScale.x, Quaternion.identity);
                         waypointObject.transform.SetParent(_waypointsContainer.transform);
@@ -95,7 +95,7 @@ public class WaypointPlacer : MonoBehaviour {
 
     private void MarkWaypoints () {
         foreach (var item in _waypointList) {
-            Collider[] nearestColliders = Physics.OverlapSphere(item.transform.position, _roadWidth * 1.4f / 3f - 0.5f * _trafficWayPointPrefab.transform.lossyScale.x, 16);
+            Collider[] nearestColliders = Physics.OverlapSphere(item.transform.position, _roadWidth * 1.4f / 3f - 0.5f * _trafficWayPointPrefab.transform.lossyScale.x, 1 << 16);
             if (nearestColliders.Length == 2) {
                 GameObject left = nearestColliders[0].gameObject.Equals(item) ? nearestColliders[1].gameObject : nearestColliders[0].gameObject;
                 if (item.transform.position.z - left.transform.position.z > 0.01f) {
@@ -124,23 +124,23 @@ public class WaypointPlacer : MonoBehaviour {
             switch (item.GetComponent<CarWayPoint>().mark) {
                 case CarWayPoint.Mark.upper:
                     RaycastHit hit = new RaycastHit();
-                    Physics.Raycast(item.transform.position, new Vector3(-1f, 0, 1f), out hit, _roadLength * 6f / 4f, 16);
+                    Physics.Raycast(item.transform.position, new Vector3(-1f, 0, 1f), out hit, _roadLength * 6f / 4f, 1 << 16);
                     Collider collider = hit.collider;
                     if (collider != null) {
                         LinkTwoWaypoints(item, collider.gameObject);
                     }
-                    Physics.Raycast(item.transform.position, new Vector3(-1f, 0, -1f), out hit, _roadLength * 6f / 4f, 16);
+                    Physics.Raycast(item.transform.position, new Vector3(-1f, 0, -1f), out hit, _roadLength * 6f / 4f, 1 << 16);
                     collider = hit.collider;
                     if (collider != null) {
                         LinkTwoWaypoints(item, collider.gameObject);
                     }
-                    Physics.Raycast(item.transform.position, Vector3.left, out hit, _roadLength * 6f / 4f, 16);
+                    Physics.Raycast(item.transform.position, Vector3.left, out hit, _roadLength * 6f / 4f, 1 << 16);
                     collider = hit.collider;
                     if (collider != null) {
                         LinkTwoWaypoints(item, collider.gameObject);
                     }
                     else if (item.GetComponent<CarWayPoint>().list_otm.Count == 0) {
-                        Physics.Raycast(item.transform.position, Vector3.back, out hit, _roadLength * 6f / 4f, 16);
+                        Physics.Raycast(item.transform.position, Vector3.back, out hit, _roadLength * 6f / 4f, 1 << 16);
                         collider = hit.collider;
                         if (collider != null) {
                             LinkTwoWaypoints(item, collider.gameObject);
@@ -149,23 +149,23 @@ public class WaypointPlacer : MonoBehaviour {
                     break;
                 case CarWayPoint.Mark.down:
                     hit = new RaycastHit();
-                    Physics.Raycast(item.transform.position, new Vector3(1f, 0, 1f), out hit, _roadLength * 6f / 4f, 16);
+                    Physics.Raycast(item.transform.position, new Vector3(1f, 0, 1f), out hit, _roadLength * 6f / 4f, 1 << 16);
                     collider = hit.collider;
                     if (collider != null) {
                         LinkTwoWaypoints(item, collider.gameObject);
                     }
-                    Physics.Raycast(item.transform.position, new Vector3(1f, 0, -1f), out hit, _roadLength * 6f / 4f, 16);
+                    Physics.Raycast(item.transform.position, new Vector3(1f, 0, -1f), out hit, _roadLength * 6f / 4f, 1 << 16);
                     collider = hit.collider;
                     if (collider != null) {
                         LinkTwoWaypoints(item, collider.gameObject);
                     }
-                    Physics.Raycast(item.transform.position, Vector3.right, out hit, _roadLength * 6f / 4f, 16);
+                    Physics.Raycast(item.transform.position, Vector3.right, out hit, _roadLength * 6f / 4f, 1 << 16);
                     collider = hit.collider;
                     if (collider != null) {
                         LinkTwoWaypoints(item, collider.gameObject);
                     }
                     else if (item.GetComponent<CarWayPoint>().list_otm.Count == 0) {
-                        Physics.Raycast(item.transform.position, Vector3.forward, out hit, _roadLength * 6f / 4f, 16);
+                        Physics.Raycast(item.transform.position, Vector3.forward, out hit, _roadLength * 6f / 4f, 1 << 16);
                         collider = hit.collider;
                         if (collider != null) {
                             LinkTwoWaypoints(item, collider.gameObject);
@@ -175,23 +175,23 @@ public class WaypointPlacer : MonoBehaviour {
                     break;
                 case CarWayPoint.Mark.left:
                     hit = new RaycastHit();
-                    Physics.Raycast(item.transform.position, new Vector3(-1f, 0, -1f), out hit, _roadLength * 6f / 4f, 16);
+                    Physics.Raycast(item.transform.position, new Vector3(-1f, 0, -1f), out hit, _roadLength * 6f / 4f, 1 << 16);
                     collider = hit.collider;
                     if (collider != null) {
                         LinkTwoWaypoints(item, collider.gameObject);
                     }
-                    Physics.Raycast(item.transform.position, new Vector3(1f, 0, -1f), out hit, _roadLength * 6f / 4f, 16);
+                    Physics.Raycast(item.transform.position, new Vector3(1f, 0, -1f), out hit, _roadLength * 6f / 4f, 1 << 16);
                     collider = hit.collider;
                     if (collider != null) {
                         LinkTwoWaypoints(item, collider.gameObject);
                     }
-                    Physics.Raycast(item.transform.position, Vector3.back, out hit, _roadLength * 6f / 4f, 16);
+                    Physics.Raycast(item.transform.position, Vector3.back, out hit, _roadLength * 6f / 4f, 1 << 16);
                     collider = hit.collider;
                     if (collider != null) {
                         LinkTwoWaypoints(item, collider.gameObject);
                     }
                     else if (item.GetComponent<CarWayPoint>().list_otm.Count == 0) {
-                        Physics.Raycast(item.transform.position, Vector3.right, out hit, _roadLength * 6f / 4f, 16);
+                        Physics.Raycast(item.transform.position, Vector3.right, out hit, _roadLength * 6f / 4f, 1 << 16);
                         collider = hit.collider;
                         if (collider != null) {
                             LinkTwoWaypoints(item, collider.gameObject);
@@ -200,23 +200,23 @@ public class WaypointPlacer : MonoBehaviour {
                     break;
                 case CarWayPoint.Mark.right:
                     hit = new RaycastHit();
-                    Physics.Raycast(item.transform.position, new Vector3(-1f, 0, 1f), out hit, _roadLength * 6f / 4f, 16);
+                    Physics.Raycast(item.transform.position, new Vector3(-1f, 0, 1f), out hit, _roadLength * 6f / 4f, 1 << 16);
                     collider = hit.collider;
                     if (collider != null) {
                         LinkTwoWaypoints(item, collider.gameObject);
                     }
-                    Physics.Raycast(item.transform.position, new Vector3(1f, 0, 1f), out hit, _roadLength * 6f / 4f, 16);
+                    Physics.Raycast(item.transform.position, new Vector3(1f, 0, 1f), out hit, _roadLength * 6f / 4f, 1 << 16);
                     collider = hit.collider;
                     if (collider != null) {
                         LinkTwoWaypoints(item, collider.gameObject);
                     }
-                    Physics.Raycast(item.transform.position, Vector3.forward, out hit, _roadLength * 6f / 4f, 16);
+                    Physics.Raycast(item.transform.position, Vector3.forward, out hit, _roadLength * 6f / 4f, 1 << 16);
                     collider = hit.collider;
                     if (collider != null) {
                         LinkTwoWaypoints(item, collider.gameObject);
                     }
                     else if (item.GetComponent<CarWayPoint>().list_otm.Count == 0) {
-                        Physics.Raycast(item.transform.position, Vector3.left, out hit, _roadLength * 6f / 4f, 16);
+                        Physics.Raycast(item.transform.position, Vector3.left, out hit, _roadLength * 6f / 4f, 1 << 16);
                         collider = hit.collider;
                         if (collider != null) {
                             LinkTwoWaypoints(item, collider.gameObject);
@@ -318,7 +318,7 @@ public class WaypointPlacer : MonoBehaviour {
         List<GameObject> spawnPointList = new List<GameObject>();
         for (int i = 0; i < initialSpawnPointList.Count; i++) {
             if (initialSpawnPointList[i] != null) {
-                Collider[] neighbourgs = Physics.OverlapSphere(initialSpawnPointList[i].transform.position, reduceRadius, 16);
+                Collider[] neighbourgs = Physics.OverlapSphere(initialSpawnPointList[i].transform.position, reduceRadius, 1 << 16);
                 foreach (var item in neighbourgs) {
                     if (!item.Equals(initialSpawnPointList[i].GetComponent<Collider>())) {
                         DestroyImmediate(item.gameObject);

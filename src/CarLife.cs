@@ -1,0 +1,6 @@
+using UnityEngine;
+
+// On the car's root: marks the object as a car.
+public class CarLife : MonoBehaviour
+{
+}

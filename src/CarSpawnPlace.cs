@@ -1,0 +1,5 @@
+using UnityEngine;
+
+// A place where a car is spawned.
+public class CarSpawnPlace : MonoBehaviour {
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+// A foot passenger's spawn point.
+public class Peshehod_mark : MonoBehaviour {
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class RagdollHelper : MonoBehaviour
+{
+	public bool ragdolled;
+}
