@@ -28,7 +28,7 @@ public static class Town
 
     public static void Run(float seconds)
     {
-        float end = Time.time + seconds;
+        float end = Time.time + seconds - Time.fixedDeltaTime / 2;
         while (Time.time < end)
         {
             Engine.Step();
