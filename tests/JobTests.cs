@@ -36,6 +36,38 @@ public class JobTests
         }
     }
 
+    static string Logged(Action action)
+    {
+        TextWriter console = Console.Out;
+        StringWriter log = new StringWriter();
+        Console.SetOut(log);
+        try
+        {
+            action();
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        return log.ToString().Replace("\r", "");
+    }
+
+    // Steps until the given number of visits: a visit is what `reached` names, each change of it counted once.
+    static List<T> Visits<T>(int count, Func<T> reached) where T : class
+    {
+        List<T> visits = new List<T>();
+        RunUntil(40, () =>
+        {
+            T at = reached();
+            if (at != null && (visits.Count == 0 || visits[visits.Count - 1] != at))
+            {
+                visits.Add(at);
+            }
+            return visits.Count == count;
+        });
+        return visits;
+    }
+
     [Fact]
     public void PedestrianWalksToATerrainPointTenMetresOffAtWalkSpeed()
     {
@@ -245,17 +277,8 @@ public class JobTests
         Transform[] posts = new[] { new Vector3(0, 0, 26), new Vector3(6, 0, 26), new Vector3(6, 0, 20) }
             .Select(p => new GameObject("Post") { transform = { position = p } }.transform).ToArray();
         kid.Patrol(posts);
-        List<int> visits = new List<int>();
-        RunUntil(30, () =>
-        {
-            int at = Array.FindIndex(posts, p => Vector3.Distance(p.position, kid.transform.position) < 1);
-            if (at >= 0 && (visits.Count == 0 || visits[visits.Count - 1] != at))
-            {
-                visits.Add(at);
-            }
-            return visits.Count == 5;
-        });
-        Assert.Equal(new[] { 0, 1, 2, 0, 1 }, visits);
+        List<Transform> visits = Visits(5, () => posts.FirstOrDefault(p => Vector3.Distance(p.position, kid.transform.position) < 1));
+        Assert.Equal(new[] { posts[0], posts[1], posts[2], posts[0], posts[1] }, visits);
     }
 
     [Fact]
@@ -290,16 +313,7 @@ public class JobTests
         Assert.Equal(new Vector3(20, 0, -3.4f), car.transform.position);
 
         Town.RunContextMenu(Town.Roads(), "PlaceSpawnPoints");
-        List<CarWayPoint> visits = new List<CarWayPoint>();
-        RunUntil(40, () =>
-        {
-            CarWayPoint at = Object.FindObjectsOfType<CarWayPoint>().FirstOrDefault(w => Vector3.Distance(w.transform.position, car.transform.position) < 2);
-            if (at && (visits.Count == 0 || visits[visits.Count - 1] != at))
-            {
-                visits.Add(at);
-            }
-            return visits.Count == 5;
-        });
+        List<CarWayPoint> visits = Visits(5, () => Object.FindObjectsOfType<CarWayPoint>().FirstOrDefault(w => Vector3.Distance(w.transform.position, car.transform.position) < 2));
         Assert.Equal(5, visits.Count);
         Assert.Equal(new Vector3(0, 0.5f, -3.4f).ToString(), visits[0].transform.position.ToString());
         for (int i = 1; i < visits.Count; i++)
@@ -348,7 +362,7 @@ public class JobTests
         player = Town.Player(Vector3.zero);
         Input.mouseButtons[0] = true;
         Input.acceleration = new Vector3(-0.5f, 0, 0);
-        Town.Run(1);
+        Assert.Contains("no main camera found", Logged(() => Town.Run(1)));
         Assert.Equal(new Vector3(-3, 0, 6).ToString(), player.transform.position.ToString());
     }
 
@@ -396,14 +410,10 @@ public class JobTests
     {
         Town.Scene(1);
         WaypointPlacer placer = Town.Roads();
-        StringWriter log = new StringWriter();
-        TextWriter console = Console.Out;
-        Console.SetOut(log);
-        Town.RunContextMenu(placer, "PlaceSpawnPoints");
-        Console.SetOut(console);
-        Assert.Contains("footpassangerSpawnPoints is 2\n", log.ToString().Replace("\r", ""));
-        Assert.Contains("carSpawnPlaces is 1\n", log.ToString().Replace("\r", ""));
-        Assert.Contains("waypoints is 4\n", log.ToString().Replace("\r", ""));
+        string log = Logged(() => Town.RunContextMenu(placer, "PlaceSpawnPoints"));
+        Assert.Contains("footpassangerSpawnPoints is 2\n", log);
+        Assert.Contains("carSpawnPlaces is 1\n", log);
+        Assert.Contains("waypoints is 4\n", log);
 
         // two lanes at each end of the road, linked against each other's way and turning at the ends
         string[] links = Object.FindObjectsOfType<CarWayPoint>()

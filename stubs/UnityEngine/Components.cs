@@ -35,7 +35,7 @@ namespace UnityEngine
 
 namespace UnityEngine.AI
 {
-    public enum ObstacleAvoidanceType { NoObstacleAvoidance, LowQualityObstacleAvoidance }
+    public enum ObstacleAvoidanceType { LowQualityObstacleAvoidance }
 
     // No navigation mesh is baked in the stand-in: the agent is never on one, so its users take their own way.
     public class NavMeshAgent : Behaviour
