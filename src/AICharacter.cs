@@ -150,7 +150,7 @@ public class AICharacter : MonoBehaviour
 					break;
 
 				case AICharacterState.Patrol:
-					if (patrolPoints.Length > 0)
+					if (patrolPoints != null && patrolPoints.Length > 0)
 					{
 						if ((tform.position - patrolPoints[patrolIndex].position).magnitude < 1f)
 						{
@@ -183,6 +183,7 @@ public class AICharacter : MonoBehaviour
 
 				    if (followTarget == null)
 					{
+						ChangeState(previousState);
 					    return;
 					}
 
@@ -217,7 +218,11 @@ public class AICharacter : MonoBehaviour
 				
 				case AICharacterState.Escape:
 
-					if (attackTarget == null) return;
+					if (attackTarget == null)
+					{
+						ChangeState(previousState);
+						return;
+					}
 					
 					sqrLenDistanceToTarget = (tform.position - attackTarget.position).sqrMagnitude;
 					if (sqrLenDistanceToTarget < escapeDistance * escapeDistance)

@@ -252,6 +252,12 @@ public class JobTests
         RunUntil(20, () => anna.CurrentState != AICharacterState.Escape);
         Assert.Equal(AICharacterState.Follow, anna.CurrentState);
         Assert.InRange(Vector3.Distance(anna.transform.position, gopnik.transform.position), anna.escapeDistance, anna.escapeDistance + 1);
+
+        // the one it runs from is gone: it goes back too
+        anna.Escape(gopnik.transform);
+        Object.DestroyImmediate(gopnik.gameObject);
+        Engine.Step();
+        Assert.Equal(AICharacterState.Follow, anna.CurrentState);
     }
 
     [Fact]
@@ -260,6 +266,9 @@ public class JobTests
         Town.Scene(1);
         AICharacter kid = Npc("Kid", CharacterFraction.StandartNPC, 0, 0);
         AICharacter guard = Npc("Guard", CharacterFraction.StandartNPC, 0, 20);
+        Town.Set(guard, "startingState", AICharacterState.Patrol);
+        Engine.Step();
+        Assert.Equal(AICharacterState.Patrol, guard.CurrentState);
         Engine.Step();
         guard.Stop();
         kid.Stop();
@@ -301,6 +310,13 @@ public class JobTests
         Assert.Null(boris.TPC.SitInCarController);
         Assert.Null(car.GetComponentInChildren<CarSeatsSystem>().HumanDriver);
         Assert.Equal((AICharacterState.Attack, boris.transform), (anna.CurrentState, anna.AttackTarget));
+
+        // the car it goes for is gone: it does not wait for it
+        boris.TPC.SitInCar(car.transform);
+        Assert.Equal(AICharacterState.GetOutFromCar, anna.CurrentState);
+        Object.DestroyImmediate(car.gameObject);
+        Town.Run(0.1f);
+        Assert.Equal(AICharacterState.Neutral, anna.CurrentState);
     }
 
     [Fact]
@@ -339,6 +355,17 @@ public class JobTests
         Assert.Equal(position, cop.transform.position);
         Town.Run(1);
         Assert.Equal(50, Life(player).currentHealth);
+
+        // the target runs out of reach: the trigger is let go, and no bystander is shot
+        cop.TPC.staminaParam = 1;
+        Engine.Step();
+        AICharacter anna = Npc("Anna", CharacterFraction.StandartNPC, 0, -100);
+        player.transform.position = new Vector3(200, 0, 0);
+        Engine.Step();
+        anna.Stop();
+        anna.transform.position = cop.transform.position + new Vector3(3, 0, 0);
+        Town.Run(1);
+        Assert.Equal(100, Life(anna).currentHealth);
     }
 
     [Fact]

@@ -23,6 +23,7 @@ namespace CharacterAIBehaviour.OnFixedUpdate
             {
                 _characterAI.FollowPoint = target.position;
                 _characterAI.CurrentSpeed = _characterAI.runSpeed;
+                _characterController.StopAttake();
             }
             else
             {
